@@ -8,7 +8,7 @@ namespace page
 {
     public class SQLiteHelper
     {
-        private static string dataBaseName = "";
+        public static string dataBaseName = "";
         private static string dataName = "";
 
         //创建店铺信息表
