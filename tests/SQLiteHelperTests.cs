@@ -29,8 +29,9 @@ namespace page.Tests
             return SQLiteHelper.QueryData(sql, db).Rows.Cast<DataRow>().ToList();
         }
 
-        private static string NewGoodsDb(string db)
+        private string NewGoodsDb()
         {
+            string db = NewDb();
             SQLiteHelper.CreateTable(db);
             return db;
         }
@@ -54,7 +55,7 @@ namespace page.Tests
         [Fact]
         public void CreateTable_creates_goods_table_on_given_and_default_database()
         {
-            string db = NewGoodsDb(NewDb());
+            string db = NewGoodsDb();
             SQLiteHelper.dataBaseName = NewDb();
             SQLiteHelper.CreateTable();
             List<string> columns = Columns("goods", db);
@@ -76,14 +77,14 @@ namespace page.Tests
         [Fact]
         public void Creating_a_table_that_exists_throws()
         {
-            string db = NewGoodsDb(NewDb());
+            string db = NewGoodsDb();
             Assert.Throws<SQLiteException>(() => SQLiteHelper.CreateTable(db));
         }
 
         [Fact]
         public void CUDData_is_true_when_a_row_changed_and_false_when_none_did()
         {
-            string db = NewGoodsDb(NewDb());
+            string db = NewGoodsDb();
             Assert.True(SQLiteHelper.CUDData("insert into goods(goods_id) values('g1')", db));
             Assert.False(SQLiteHelper.CUDData("update goods set goods_no='n' where goods_id='none'", db));
         }
@@ -91,7 +92,7 @@ namespace page.Tests
         [Fact]
         public void QueryTran_runs_all_statements()
         {
-            string db = NewGoodsDb(NewDb());
+            string db = NewGoodsDb();
             Assert.True(SQLiteHelper.QueryTran(new List<string> {
                 "insert into goods(goods_id) values('g1')",
                 "update goods set goods_no='n1' where goods_id='g1'" }, db));
@@ -101,7 +102,7 @@ namespace page.Tests
         [Fact]
         public void QueryTran_and_QueryTran_new_leave_nothing_and_throw_when_one_statement_fails()
         {
-            string db = NewGoodsDb(NewDb());
+            string db = NewGoodsDb();
             List<string> list = new List<string> { "insert into goods(goods_id) values('g1')", "insert into nothing values(1)" };
             List<int> ids = new List<int>();
             Assert.Throws<SQLiteException>(() => SQLiteHelper.QueryTran(list, db));
@@ -112,7 +113,7 @@ namespace page.Tests
         [Fact]
         public void ExecuteSql_returns_new_id_for_insert_and_changed_rows_for_update()
         {
-            string db = NewGoodsDb(NewDb());
+            string db = NewGoodsDb();
             SQLiteHelper.CUDData("insert into goods(goods_id) values('g0')", db);
             int id = SQLiteHelper.ExecuteSql("insert into goods(goods_id, goods_price) values(@id, @price); select last_insert_rowid()",
                 new List<SQLiteParameter> { new SQLiteParameter("@id", "g1"), new SQLiteParameter("@price", "9.9") }, db);
@@ -125,7 +126,7 @@ namespace page.Tests
         [Fact]
         public void QueryData_returns_rows_and_columns()
         {
-            string db = NewGoodsDb(NewDb());
+            string db = NewGoodsDb();
             SQLiteHelper.CUDData("insert into goods(goods_id, goods_titile) values('g1', 'shirt')", db);
             DataTable dt = SQLiteHelper.QueryData("select goods_id, goods_titile from goods", db);
             Assert.Equal("goods_titile", dt.Columns[1].ColumnName);
@@ -144,7 +145,7 @@ namespace page.Tests
         [Fact]
         public void QueryTran_new_returns_the_ids_of_its_inserts()
         {
-            string db = NewGoodsDb(NewDb());
+            string db = NewGoodsDb();
             List<int> ids = new List<int>();
             Assert.True(SQLiteHelper.QueryTran_new(new List<string> {
                 "insert into goods(goods_id) values('g1'); select last_insert_rowid()",
