@@ -33,9 +33,8 @@ namespace page
                 sb.Append("phone NVARCHAR(500),");//店铺手机号
                 sb.Append("cookie NVARCHAR(500)");//授权cookie
                 sb.Append(")");
-                string s = sb.ToString();
                 SQLiteCommand command = new SQLiteCommand(sb.ToString(), m_dbConn);//创建命令
-                int result = command.ExecuteNonQuery();// 返回受影响的行数
+                command.ExecuteNonQuery();// 返回受影响的行数
                 m_dbConn.Close();//关闭数据库
                 command.Dispose();
             }
@@ -117,9 +116,8 @@ namespace page
                 sb.Append("is_erShou NVARCHAR(100),");  //是否二手商品
                 sb.Append("zhuaQu_state NVARCHAR(100)");  //抓取状态
                 sb.Append(")");
-                string s = sb.ToString();
                 SQLiteCommand command = new SQLiteCommand(sb.ToString(), m_dbConn);//创建命令
-                int result = command.ExecuteNonQuery();// 返回受影响的行数
+                command.ExecuteNonQuery();// 返回受影响的行数
                 m_dbConn.Close();//关闭数据库
                 command.Dispose();
             }
@@ -201,9 +199,8 @@ namespace page
                 sb.Append("is_erShou NVARCHAR(100),");  //是否二手商品
                 sb.Append("zhuaQu_state NVARCHAR(100)");  //抓取状态
                 sb.Append(")");
-                string s = sb.ToString();
                 SQLiteCommand command = new SQLiteCommand(sb.ToString(), m_dbConn);//创建命令
-                int result = command.ExecuteNonQuery();// 返回受影响的行数
+                command.ExecuteNonQuery();// 返回受影响的行数
                 m_dbConn.Close();//关闭数据库
                 command.Dispose();
             }
@@ -228,9 +225,8 @@ namespace page
                 sb.Append("save_time NVARCHAR(500),");
                 sb.Append("state NVARCHAR(500)");
                 sb.Append(")");
-                string s = sb.ToString();
                 SQLiteCommand command = new SQLiteCommand(sb.ToString(), m_dbConn);//创建命令
-                int result = command.ExecuteNonQuery();// 返回受影响的行数
+                command.ExecuteNonQuery();// 返回受影响的行数
                 m_dbConn.Close();//关闭数据库
                 command.Dispose();
             }
